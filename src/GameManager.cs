@@ -29,7 +29,7 @@ public class GameManager : MonoBehaviour
     public Slider levelCompleteSlider;
     
     
-    private RoadManager rm;
+    private RoadCreator rm;
     public static GameManager instance = null;
     void Awake()
     {
