@@ -10,7 +10,7 @@ namespace UnityEngine
 {
     public static class Engine
     {
-        public const float step = 0.02f;
+        private const float step = 0.02f;
         public static readonly List<Action> buildList = new List<Action>();
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> pending = new List<MonoBehaviour>();
