@@ -22,6 +22,7 @@ public static class Program
             string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
             string command = words.FirstOrDefault();
             GameManager game = Object.FindObjectOfType<GameManager>();
+            MenuManager menu = Object.FindObjectOfType<MenuManager>();
             if (command == "wait" || command == "touch")
             {
                 float? finger = command == "touch" ? float.Parse(words[1]) : null;
@@ -30,9 +31,9 @@ public static class Program
                     Engine.Frame(finger);
                 }
             }
-            else if (command == "play" && Object.FindObjectOfType<MenuManager>() != null)
+            else if (command == "play" && menu != null)
             {
-                Object.FindObjectOfType<MenuManager>().LoadScene();
+                menu.LoadScene();
                 Press();
             }
             else if (command == "restart" && game != null && (game.deadCanvas.activeSelf || game.successCanvas.activeSelf))
@@ -71,9 +72,10 @@ public static class Program
         string target = indicator.GetComponent<SpriteRenderer>().color.a > 0 ? "at x " + indicator.transform.position.x.ToString("0.0") + " z " + indicator.transform.position.z.ToString("0.0") : "hidden";
         Console.WriteLine("game | " + screen + " | distance " + game.distanceText.text + " | slider " + game.levelCompleteSlider.value.ToString("0.0") + " of " + game.levelCompleteSlider.maxValue
             + " | rider z " + z.ToString("0.0") + " aim " + (Math.Atan2(aim.x, aim.z) * 180 / Math.PI).ToString("0") + "° | camera z " + Object.FindObjectOfType<CameraController>().transform.position.z.ToString("0.0") + " | " + GUI.label);
-        Console.WriteLine("  enemies " + string.Join(", ", Object.FindObjectsOfType<EnemyAI>().Select(e => e.GetComponent<Health>().health + " hp " + (e.transform.position.z - z).ToString("0.0") + " ahead"))
-            + " | boss " + string.Join(", ", Object.FindObjectsOfType<EnemyBoss>().Select(e => e.GetComponent<Health>().health + " hp " + (e.transform.position.z - z).ToString("0.0") + " ahead"))
-            + " | boosters " + string.Join(", ", Object.FindObjectsOfType<Booster>().Select(b => (b.transform.position.z - z).ToString("0.0") + " ahead"))
+        string Ahead(Component c) => (c.GetComponent<Health>() == null ? "" : c.GetComponent<Health>().health + " hp ") + (c.transform.position.z - z).ToString("0.0") + " ahead";
+        Console.WriteLine("  enemies " + string.Join(", ", Object.FindObjectsOfType<EnemyAI>().Select(Ahead))
+            + " | boss " + string.Join(", ", Object.FindObjectsOfType<EnemyBoss>().Select(Ahead))
+            + " | boosters " + string.Join(", ", Object.FindObjectsOfType<Booster>().Select(Ahead))
             + " | bullets " + Object.FindObjectsOfType<Bullet>().Length + " | target " + target);
     }
 }

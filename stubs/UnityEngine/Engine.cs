@@ -170,6 +170,7 @@ namespace UnityEngine
                 body.transform.position += body.velocity * Time.deltaTime;
             }
             List<Collider> colliders = Live().OfType<Collider>().ToList();
+            List<(Vector3, Vector3)> boxes = colliders.Select(c => Box(c, before.GetValueOrDefault(c.gameObject, c.transform.position))).ToList();
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
             List<(Collider, Collider)> entered = new List<(Collider, Collider)>();
             for (int i = 0; i < colliders.Count; i++)
@@ -179,8 +180,7 @@ namespace UnityEngine
                     Collider a = colliders[i];
                     Collider b = colliders[j];
                     bool moving = before.ContainsKey(a.gameObject) || before.ContainsKey(b.gameObject);
-                    if (moving && !ReferenceEquals(a.gameObject, b.gameObject)
-                        && Overlap(Box(a, before.GetValueOrDefault(a.gameObject, a.transform.position)), Box(b, before.GetValueOrDefault(b.gameObject, b.transform.position))))
+                    if (moving && !ReferenceEquals(a.gameObject, b.gameObject) && Overlap(boxes[i], boxes[j]))
                     {
                         now.Add((a, b));
                         if (!touching.Contains((a, b)))
