@@ -11,13 +11,13 @@ public class Booster : MonoBehaviour
     }
 
     /// <summary>
-    /// At zero health the explosion deals 120 damage to every EnemyAI present; the booster is
-    /// removed 0.3 s later.
+    /// When health first reaches zero the explosion deals 120 damage to every EnemyAI present; the
+    /// booster is removed 0.3 s later.
     /// </summary>
     public void Bang(float damageAmount)
     {
         health -= damageAmount;
-        if (health <= 0)
+        if (health <= 0 && health + damageAmount > 0)
         {
             Instantiate(exp,transform.position, Quaternion.identity,this.transform);
             EnemyAI[] enemyAiComp = FindObjectsOfType<EnemyAI>();

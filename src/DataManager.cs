@@ -29,6 +29,7 @@ public class DataManager : MonoBehaviour
             WWW reader = new WWW(filepath);
             while (!reader.isDone) { }
             string androidJson = reader.text;
+            reader.Dispose();
             myObject = JsonUtility.FromJson<MyLevelObject>(androidJson);
             return myObject.levelObject[index - 1];
         }

@@ -86,8 +86,9 @@ public class GameManager : MonoBehaviour
     }
     private void calculateValues()
     {
-        // Distance grows 10 units per second per unit of speed: speed 1.3 adds 13 per second.
-        _speed = speed * 10;
+        // Distance grows 10 units per second per unit of speed: speed 1.3 adds 13 per second. After a
+        // death it stops.
+        _speed = isDiePlayer ? 0 : speed * 10;
         _distance += _speed * Time.deltaTime;
         setScreenTexts();
     }

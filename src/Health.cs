@@ -6,13 +6,13 @@ public class Health : MonoBehaviour
     
 
     /// <summary>
-    /// Every hit buzzes for 100 ms; at zero or below the kill is counted and the object removed.
+    /// Every hit buzzes for 100 ms; on reaching zero the kill is counted once and the object removed.
     /// </summary>
     public void applyDamage(float damagePoint)
     {
         health -= damagePoint;
         VibrationClass.Vibrate(100);
-        if (health <= 0)
+        if (health <= 0 && health + damagePoint > 0)
         {
             GameManager.instance.diedEnemy++;
             Destroy(this.gameObject);

@@ -70,9 +70,9 @@ public class PlayerController : MonoBehaviour
             float distance2 = 100;
             foreach (EnemyAI go in FindObjectsOfType<EnemyAI>())
             {
-                if (Vector3.Angle(go.transform.position, transform.forward) - transform.rotation.y <= 10.0f)
+                if (Vector3.SignedAngle(go.transform.position - transform.position, transform.forward, Vector3.up) <= 10.0f)
                 {
-                    if (Vector3.Angle(go.transform.position, transform.position) - transform.rotation.y >= -10.0f)
+                    if (Vector3.SignedAngle(go.transform.position - transform.position, transform.forward, Vector3.up) >= -10.0f)
                     {
                         float curDistance = Vector3.Distance(go.transform.position, transform.position);
                         if (curDistance < distance2)
@@ -120,7 +120,7 @@ public class PlayerController : MonoBehaviour
 			{
                 // Shoot runs from FixedUpdate, so deltaTime is the fixed step; at 0.02 s the speed
                 // is 2500 × 0.02 = 50 units per second.
-                bullet.GetComponent<Rigidbody>().velocity = (firePoint.forward + new Vector3(Random.Range(-0.05f, 0.5f), 0, 0)) * Time.deltaTime * speedOfBullet;
+                bullet.GetComponent<Rigidbody>().velocity = (firePoint.forward + new Vector3(Random.Range(-0.05f, 0.05f), 0, 0)) * Time.deltaTime * speedOfBullet;
             }
          
 			else

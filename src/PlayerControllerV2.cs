@@ -26,7 +26,6 @@ public class PlayerControllerV2 : MonoBehaviour
     void Start()
     {
         screenWidth = Screen.width;
-        PlayerPrefs.DeleteAll();
     }
 
     // Update is called once per frame

@@ -20,11 +20,12 @@ public class TargetFinder : MonoBehaviour
     private void MyCollisions()
     {
         // Only colliders on m_LayerMask inside the box ahead of the rider are candidates.
-        Collider[] hitColliders = Physics.OverlapBox(gameObject.transform.position + new Vector3(0f,0f,boxEdge/2f), transform.localScale * boxEdge, Quaternion.identity, m_LayerMask);
+        Collider[] hitColliders = Physics.OverlapBox(gameObject.transform.position + new Vector3(0f,0f,boxEdge/2f), transform.localScale * boxEdge / 2f, Quaternion.identity, m_LayerMask);
         
         int i = 0;
         // Candidates 100 units or more from the fire point are never picked.
         float minDistance = 100f;
+        enemy = null;
         while (i < hitColliders.Length)
         {
             Vector3 targetDir = (hitColliders[i].transform.position - firePoint.position).normalized;

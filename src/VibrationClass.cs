@@ -15,7 +15,7 @@ public static class VibrationClass
     {
 	    if (isAndroid())
 	    {
-			vibrator.Call("vibrate");
+			vibrator.Call("vibrate", 500L);
 	    }
 	    else
 	    {
@@ -27,7 +27,7 @@ public static class VibrationClass
     public static void VibrateDie()
     {
 	    if (isAndroid())
-		    vibrator.Call("vibrate");
+		    vibrator.Call("vibrate", 500L);
 	    else
 		    TapticPlugin.TapticManager.Impact(TapticPlugin.ImpactFeedback.Heavy);
     }

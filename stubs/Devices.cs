@@ -14,6 +14,9 @@ namespace UnityEngine
     // A Java object known by name: a static field or a service it hands out is an object named after it.
     public class AndroidJavaObject
     {
+        // The vibrator's methods that return nothing, with their argument types; a call to any other
+        // throws, as Java's NoSuchMethodError does.
+        private static readonly string[] methods = { "vibrate(Int64)", "vibrate(Int64[],Int32)", "cancel()" };
         private readonly string name;
 
         public AndroidJavaObject(string name)
@@ -23,6 +26,11 @@ namespace UnityEngine
 
         public void Call(string methodName, params object[] args)
         {
+            string signature = methodName + "(" + string.Join(",", args.Select(a => a.GetType().Name)) + ")";
+            if (!methods.Contains(signature))
+            {
+                throw new MissingMethodException(name, signature);
+            }
             Console.WriteLine(name + ": " + string.Join(" ", args.Select(a => a is long[] pattern ? string.Join(",", pattern) : a.ToString()).Prepend(methodName)));
         }
 

@@ -103,6 +103,7 @@ public class GameTests
         PlayerPrefs.SetInt("level", 2);
         GameManager game = Play();
         Assert.Equal(2, game.level);
+        Assert.Equal(2, PlayerPrefs.GetInt("level", 1));
         Assert.Equal(150f, game.levelDistance);
         Assert.Equal(1.3f, game.speed);
         Assert.Equal(50f, game.bossHitCount);
@@ -145,6 +146,11 @@ public class GameTests
         Run(1, finger);
         Assert.Equal(1f, game.diedEnemy);
         Assert.Equal(0f, finder.targetIndicator.GetComponent<SpriteRenderer>().color.a);
+        enemy = Spawn(Creator.oneHitEnemy, new Vector3(-1.5f, 0, 20));
+        Run(3, finger);
+        Run(10, finger + 135);
+        Assert.True(enemy != null);
+        Assert.Null(finder.enemy);
     }
 
     [Fact]
@@ -165,12 +171,14 @@ public class GameTests
     {
         GameManager game = Play();
         RunUntil(() => game.isDiePlayer);
+        float distance = game._distance;
         Run(100);
+        Assert.Equal(distance, game._distance);
         Assert.True(game.deadCanvas.activeSelf);
         Assert.False(game.inGameCanvas.activeSelf);
         Assert.Empty(Object.FindObjectsOfType<EnemyAI>());
         Assert.Null(Object.FindObjectOfType<EnemyCreator>());
-        Assert.Contains("vibrator: vibrate" + Environment.NewLine, console.ToString());
+        Assert.Contains("vibrator: vibrate 500", console.ToString());
         Assert.InRange(Rider.transform.rotation.z, 0.7f, 0.71f);
         Assert.Equal(0f, Vector3.Distance(Object.FindObjectOfType<CameraController>().transform.position, Object.FindObjectOfType<CameraController>().diedPos.position), 0.01f);
     }
@@ -286,6 +294,7 @@ public class GameTests
             game.levelCompleteSlider = game.gameObject.AddComponent<Slider>();
             game.distanceText = game.gameObject.AddComponent<Text>();
             player = new GameObject { tag = "Player" }.AddComponent<PlayerController>();
+            player.transform.position = new Vector3(10, 0, 0);
             player.firePoint = player.transform;
             player.targetPrefab = new GameObject();
             player.bulletPrefab = Engine.Prefab(new GameObject());
@@ -293,7 +302,7 @@ public class GameTests
             player.bulletPrefab.AddComponent<Bullet>();
             player.bulletPrefab.AddComponent<Collider>();
             enemy = new GameObject { tag = "Enemy" }.AddComponent<Health>();
-            enemy.transform.position = new Vector3(2, 0, 20);
+            enemy.transform.position = new Vector3(12, 0, 20);
             enemy.gameObject.AddComponent<EnemyAI>();
             enemy.gameObject.AddComponent<Animator>();
             enemy.gameObject.AddComponent<Collider>();
@@ -340,7 +349,7 @@ public class GameTests
         VibrationClass.Vibrate(new long[] { 0, 100, 50 }, -1);
         VibrationClass.Cancel();
         Assert.True(VibrationClass.HasVibrator());
-        string[] lines = { "vibrate", "vibrate 100", "vibrate", "vibrate 0,100,50 -1", "cancel" };
+        string[] lines = { "vibrate 500", "vibrate 100", "vibrate 500", "vibrate 0,100,50 -1", "cancel" };
         Assert.Equal(lines.Select(l => "vibrator: " + l), console.ToString().Split(Environment.NewLine, StringSplitOptions.RemoveEmptyEntries));
     }
 

@@ -75,7 +75,7 @@ namespace UnityEngine
     }
 
     // Reads a local file at once.
-    public class WWW
+    public class WWW : IDisposable
     {
         public WWW(string url)
         {
@@ -84,6 +84,10 @@ namespace UnityEngine
 
         public bool isDone => true;
         public string text { get; }
+
+        public void Dispose()
+        {
+        }
     }
 
     // Public fields, handed on to System.Text.Json.
