@@ -70,9 +70,10 @@ public class PlayerController : MonoBehaviour
             float distance2 = 100;
             foreach (EnemyAI go in FindObjectsOfType<EnemyAI>())
             {
-                if (Vector3.SignedAngle(go.transform.position - transform.position, transform.forward, Vector3.up) <= 10.0f)
+                float enemyAngle = Vector3.SignedAngle(go.transform.position - transform.position, transform.forward, Vector3.up);
+                if (enemyAngle <= 10.0f)
                 {
-                    if (Vector3.SignedAngle(go.transform.position - transform.position, transform.forward, Vector3.up) >= -10.0f)
+                    if (enemyAngle >= -10.0f)
                     {
                         float curDistance = Vector3.Distance(go.transform.position, transform.position);
                         if (curDistance < distance2)
