@@ -75,25 +75,25 @@ public class EnemyCreator : MonoBehaviour
             if (GameManager.instance.bossHitCount.Equals(50f))
             {
                 boss = Instantiate(boss50Hit, player.transform.position + new Vector3(0, 0, areaDistance),
-                    Quaternion.Euler(0, 180, 0)) as GameObject;
+                    Quaternion.Euler(0, 180, 0));
                 bossSpawned = true;
             }
             else if (GameManager.instance.bossHitCount.Equals(100f))
             {
                boss =  Instantiate(boss100Hit, player.transform.position + new Vector3(0, 0, areaDistance),
-                    Quaternion.Euler(0, 180, 0)) as GameObject;
+                    Quaternion.Euler(0, 180, 0));
                 bossSpawned = true;
             }
             else if (GameManager.instance.bossHitCount.Equals(150f))
             {
                 boss = Instantiate(boss150Hit, player.transform.position + new Vector3(0, 0, areaDistance),
-                    Quaternion.Euler(0, 180, 0)) as GameObject;
+                    Quaternion.Euler(0, 180, 0));
                 bossSpawned = true;
             }
             else // inspector ile zimbirtinca oyun düzgün çalışmayabilir
             {
                 boss = Instantiate(boss50Hit, player.transform.position + new Vector3(0, 0, areaDistance),
-                    Quaternion.Euler(0, 180, 0)) as GameObject;
+                    Quaternion.Euler(0, 180, 0));
                 bossSpawned = true;
             }
             
