@@ -52,8 +52,7 @@ public class EnemyAI : MonoBehaviour
 
        
         Vector3 targetDir = (player.transform.position - this.transform.position).normalized;
-        Quaternion rot;
-        rot = new Quaternion();
+        Quaternion rot = new Quaternion();
         rot.SetLookRotation(targetDir);
         this.transform.rotation = rot;
         

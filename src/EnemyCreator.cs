@@ -133,9 +133,7 @@ public class EnemyCreator : MonoBehaviour
                 enemyPre = oneHitEnemy;
                 break;
         }
-        Quaternion spawnRotation;
-        spawnRotation = new Quaternion();
-        spawnRotation = Quaternion.Euler(0, Random.Range(-spawnAngle, spawnAngle), 0);
+        Quaternion spawnRotation = Quaternion.Euler(0, Random.Range(-spawnAngle, spawnAngle), 0);
         // Enemies appear areaDistance ahead within plus or minus spawnAngle degrees; x comes only
         // from the rotated offset.
         Vector3 pos = spawnRotation * player.transform.forward * areaDistance;

@@ -93,10 +93,9 @@ public class PlayerControllerV2 : MonoBehaviour
                 else
                 {
                     lastMousePosition = Input.mousePosition.x;
-                    float newAngle2 = diff / (screenWidth / sensivity) * 180;
                     // A drag within 10 degrees of the last free aim snaps onto the locked enemy; a
                     // larger drag overrides the lock.
-                    if (newAngle2 - globalAngle < 10 && newAngle2 - globalAngle > -10)
+                    if (newAngle - globalAngle < 10 && newAngle - globalAngle > -10)
                     {
                         Vector3 targetDir = (GetComponent<TargetFinder>().enemy.position - this.transform.position).normalized;
                         float signedAngle = Vector3.SignedAngle(targetDir, this.transform.forward, Vector3.up);
