@@ -20,8 +20,8 @@ public class EnemyCreator : MonoBehaviour
     public GameObject boss100Hit;
     public GameObject boss150Hit;
 
-    private bool first;
-    private bool second;
+    private bool firstBoosterSpawned;
+    private bool secondBoosterSpawned;
     private bool bossSpawned;
     private GameObject boss;
     
@@ -48,18 +48,18 @@ public class EnemyCreator : MonoBehaviour
         // ahead at a third and at two thirds of the distance.
         if (GameManager.instance.boosterHealth > 1)
         {
-            if (GameManager.instance._distance > GameManager.instance.levelDistance/3 && !first)
+            if (GameManager.instance._distance > GameManager.instance.levelDistance/3 && !firstBoosterSpawned)
             {
                 Instantiate(boosterPrefab, player.transform.position + new Vector3(0,0.5f,30), Quaternion.Euler(90,90,0));
-                first = true;
+                firstBoosterSpawned = true;
             }
 
             // Example: levelDistance 300 places boosters after 100 and 200.
-            if (GameManager.instance._distance > GameManager.instance.levelDistance /3*2 && !second)
+            if (GameManager.instance._distance > GameManager.instance.levelDistance /3*2 && !secondBoosterSpawned)
             {
                 Instantiate(boosterPrefab, player.transform.position + new Vector3(0,0.5f,30), 
                     Quaternion.Euler(90,90,0));
-                second = true;
+                secondBoosterSpawned = true;
                 
             }
         }

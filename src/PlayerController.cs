@@ -67,7 +67,7 @@ public class PlayerController : MonoBehaviour
             GameObject closest = null;
             enemy = null;
             // Enemies at 100 units or farther are never picked.
-            float distance2 = 100;
+            float closestDistance = 100;
             foreach (EnemyAI go in FindObjectsOfType<EnemyAI>())
             {
                 float enemyAngle = Vector3.SignedAngle(go.transform.position - transform.position, transform.forward, Vector3.up);
@@ -76,9 +76,9 @@ public class PlayerController : MonoBehaviour
                     if (enemyAngle >= -10.0f)
                     {
                         float curDistance = Vector3.Distance(go.transform.position, transform.position);
-                        if (curDistance < distance2)
+                        if (curDistance < closestDistance)
                         {
-                            distance2 = curDistance;
+                            closestDistance = curDistance;
                             closest = go.gameObject;
                         }
                     }
