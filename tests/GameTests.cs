@@ -12,8 +12,8 @@ using Object = UnityEngine.Object;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One test for each job of shared/jobs.md, through the scenes as example/ builds them, then the rules
-/// that the jobs rest on.
+/// One test for each thing the game does, through the scenes as example/ builds them, then the rules
+/// that they rest on.
 /// </summary>
 public class GameTests
 {

@@ -1,6 +1,6 @@
 // Stand-in for the Unity host program (not rebuilt here): its player loop, one frame of 0.02 s of game
-// time in the order that shared/engine.md gives, its build list of scenes, deferred destroys,
-// InvokeRepeating and a step of box physics. example/ and the tests drive it; it has no game logic.
+// time in Unity's order, its build list of scenes, deferred destroys, InvokeRepeating and a step of box
+// physics. example/ and the tests drive it; it has no game logic.
 using System;
 using System.Collections.Generic;
 using System.Linq;
