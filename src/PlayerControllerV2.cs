@@ -127,7 +127,7 @@ public class PlayerControllerV2 : MonoBehaviour
         {
             GameObject bullet = Instantiate(bulletPrefab, firePoint.position, firePoint.rotation);
             // Bullet speed scales with the run speed; at speed 0 the bullet has no velocity.
-            bullet.GetComponent<Rigidbody>().velocity = (firePoint.forward + new Vector3(0f, 0f, 0f)) * Time.deltaTime * speedOfBullet * GameManager.instance.speed;
+            bullet.GetComponent<Rigidbody>().velocity = firePoint.forward * Time.deltaTime * speedOfBullet * GameManager.instance.speed;
             Destroy(bullet, 2f);
             nextFire = elapsedTime + shootFrequency;
         }
