@@ -47,7 +47,7 @@ namespace UnityEngine
         }
 
         // Zero when either vector has no length.
-        public static float Angle(Vector3 from, Vector3 to)
+        internal static float Angle(Vector3 from, Vector3 to)
         {
             float lengths = from.magnitude * to.magnitude;
             if (lengths < 1e-15f)
